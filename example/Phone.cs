@@ -83,6 +83,15 @@ public class Phone
         return placed == null ? null : placed.gameObject;
     }
 
+    /// <summary>
+    /// The model's turn about the world's up axis in degrees, read off where it faces.
+    /// </summary>
+    public static double Turn(GameObject model)
+    {
+        var facing = model.transform.rotation * new Vector3(0, 0, 1);
+        return (Math.Atan2(facing.x, facing.z) * 180 / Math.PI + 360) % 360;
+    }
+
     public void Frames(int count)
     {
         for (var i = 0; i < count; i++)
@@ -190,9 +199,7 @@ public class Phone
         var text = "model none";
         if (model != null)
         {
-            // The turn about the world's up axis, read off where the model faces.
-            var facing = model.transform.rotation * new Vector3(0, 0, 1);
-            var turn = (Math.Atan2(facing.x, facing.z) * 180 / Math.PI + 360) % 360;
+            var turn = Turn(model);
             var p = model.transform.position;
             text = FormattableString.Invariant($"model {model.name} at ({p.x:F2}, {p.y:F2}, {p.z:F2}) turned {turn:F0}");
             var animator = model.GetComponent<Animator>();

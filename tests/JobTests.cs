@@ -17,12 +17,6 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class JobTests
 {
-    static float Yaw(GameObject model)
-    {
-        var facing = model.transform.rotation * new Vector3(0, 0, 1);
-        return (float)((Math.Atan2(facing.x, facing.z) * 180 / Math.PI + 360) % 360);
-    }
-
     static Phone Placed(string scene)
     {
         var phone = new Phone(scene);
@@ -40,7 +34,7 @@ public class JobTests
         Assert.Equal("elephant(Clone)", model.name);
         Assert.Equal(0, model.transform.position.y, 3);
         Assert.Equal(1.5f / (0.5f * (float)Math.Tan(Math.PI / 6)), model.transform.position.z, 3);
-        Assert.Equal(180, Yaw(model), 1);
+        Assert.Equal(180, Phone.Turn(model), 1);
         Assert.NotNull(model.transform.parent.GetComponent<Anchor>());
 
         // A second tap replaces it.
@@ -87,11 +81,11 @@ public class JobTests
     {
         var phone = Placed(scene);
         phone.Drag(540, 1500, 20);
-        Assert.Equal(170, Yaw(phone.Model()), 1);
+        Assert.Equal(170, Phone.Turn(phone.Model()), 1);
 
         var moved = new Touch { phase = TouchPhase.Moved, position = new Vector2(560, 1500), deltaPosition = new Vector2(20, 0) };
         phone.Fingers(moved, moved);
-        Assert.Equal(170, Yaw(phone.Model()), 1);
+        Assert.Equal(170, Phone.Turn(phone.Model()), 1);
     }
 
     [Theory]

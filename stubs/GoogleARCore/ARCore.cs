@@ -134,7 +134,7 @@ namespace GoogleARCore
                 (2 * x / Screen.width - 1) * tan * Screen.width / Screen.height, (2 * y / Screen.height - 1) * tan, 1);
             var origin = eye.transform.position;
             var nearest = float.MaxValue;
-            foreach (var plane in TrackedPlanes())
+            foreach (var plane in Session.reportedTrackables.OfType<DetectedPlane>().Where(t => t.TrackingState == TrackingState.Tracking))
             {
                 var normal = plane.CenterPose.rotation * Vector3.up;
                 var distance = Vector3.Dot(plane.CenterPose.position - origin, normal) / Vector3.Dot(ray, normal);
@@ -148,11 +148,6 @@ namespace GoogleARCore
                 }
             }
             return nearest < float.MaxValue;
-        }
-
-        static IEnumerable<DetectedPlane> TrackedPlanes()
-        {
-            return Session.reportedTrackables.OfType<DetectedPlane>().Where(t => t.TrackingState == TrackingState.Tracking);
         }
     }
 }

@@ -29,7 +29,7 @@ namespace UnityEngine
         {
             time += deltaTime;
             var behaviours = Object.FindObjectsOfType<MonoBehaviour>();
-            foreach (var behaviour in behaviours.Where(b => b.enabled && !b.started).ToList())
+            foreach (var behaviour in behaviours.Where(b => b.enabled && !b.started))
             {
                 behaviour.started = true;
                 Call(behaviour, "Start");
