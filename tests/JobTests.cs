@@ -43,6 +43,13 @@ public class JobTests
         Assert.True(phone.Model().transform.position.x < 0);
         var second = phone.Model();
 
+        // A name with no model places nothing and leaves the model as it stands.
+        phone.Press("ChangeAlphapet", "LION");
+        phone.Tap(540, 480);
+        Assert.Same(second, phone.Model());
+        Assert.Equal(180, Phone.Turn(second), 1);
+        phone.Press("ChangeAlphapet", "ELEPHANT");
+
         // Above the horizon the ray meets no plane; from under the floor it meets the plane's back.
         phone.Tap(540, 1500);
         Assert.Same(second, phone.Model());
@@ -121,6 +128,12 @@ public class JobTests
         Assert.Equal(1, animator.speed);
         Assert.True(animator.clipTime < 0.1f);
         Assert.True(director.isPlaying);
+
+        // With the model deleted, or none placed yet, the buttons do nothing.
+        phone.Press("DeleteObject", "Yes");
+        phone.Press("StopAnimation");
+        Assert.Equal(1, animator.speed);
+        new Phone("animal").Press("StartAnimation");
     }
 
     [Theory]
@@ -158,7 +171,13 @@ public class JobTests
     {
         NativeGallery.galleryFolder = Path.Combine(Path.GetTempPath(), "gallery-" + Guid.NewGuid());
         var phone = new Phone(scene);
+        var console = new StringWriter();
+        var stdout = Console.Out;
+        Console.SetOut(console);
         phone.Press("SaveImage", "shot.png");
+        Console.SetOut(stdout);
+        // The screen is read once the frame is drawn.
+        Assert.DoesNotContain("ReadPixels", console.ToString());
         var saved = Path.Combine(NativeGallery.galleryFolder, "KidsAR", "shot.png");
         Assert.Equal(Screen.width * Screen.height * 3, new FileInfo(saved).Length);
         Directory.Delete(NativeGallery.galleryFolder, true);

@@ -81,10 +81,16 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Nothing renders here, so the screen reads as black.
+        /// Nothing renders here, so the screen reads as black. As in the engine, the screen can
+        /// only be read once the frame is drawn; before that the error is logged and nothing read.
         /// </summary>
         public void ReadPixels(Rect source, int destX, int destY)
         {
+            if (!PlayerLoop.frameDrawn)
+            {
+                Console.WriteLine("Error: ReadPixels read the screen before the frame was drawn");
+                return;
+            }
             for (var row = 0; row < (int)source.height; row++)
             {
                 Array.Clear(pixels, ((destY + row) * width + destX) * 3, (int)source.width * 3);

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's object model (Object, GameObject, Component, Behaviour,
 // MonoBehaviour, Transform): only what the app's scripts and the example host call.
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -171,6 +172,18 @@ namespace UnityEngine
         {
             PlayerLoop.Schedule(this, methodName, time);
         }
+
+        /// <summary>
+        /// Runs the coroutine at once up to its first yield; the player loop goes on with it.
+        /// </summary>
+        public void StartCoroutine(IEnumerator routine)
+        {
+            PlayerLoop.Resume(routine);
+        }
+    }
+
+    public class WaitForEndOfFrame
+    {
     }
 
     public enum Space

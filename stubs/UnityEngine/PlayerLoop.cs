@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's player loop, input, screen, application and console. The host
 // sets the input for a frame and runs the frames; nothing here reads a real device.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -10,12 +11,18 @@ namespace UnityEngine
 {
     /// <summary>
     /// Runs one frame a call: Start on each new enabled behaviour, Update on every live enabled
-    /// one, the animators' clips, then the Invoke calls that are due.
+    /// one, the animators' clips, the Invoke calls that are due, then, once the frame is drawn,
+    /// the coroutines that wait for its end.
     /// </summary>
     public static class PlayerLoop
     {
         /// <summary>Engine time in seconds since the scene was built.</summary>
         public static double time;
+
+        /// <summary>Whether the frame is drawn, so that the screen can be read.</summary>
+        internal static bool frameDrawn;
+
+        static readonly List<IEnumerator> endOfFrame = new List<IEnumerator>();
 
         static readonly List<(MonoBehaviour target, string methodName, double due)> invokes =
             new List<(MonoBehaviour target, string methodName, double due)>();
@@ -52,6 +59,30 @@ namespace UnityEngine
             {
                 Call(call.target, call.methodName);
             }
+            frameDrawn = true;
+            var waiting = endOfFrame.ToList();
+            endOfFrame.Clear();
+            waiting.ForEach(Resume);
+            frameDrawn = false;
+        }
+
+        /// <summary>
+        /// Runs a coroutine to its next yield; each yield waits for the end of a frame, the only
+        /// wait that the app uses. An exception is written to the console.
+        /// </summary>
+        internal static void Resume(IEnumerator routine)
+        {
+            try
+            {
+                if (routine.MoveNext())
+                {
+                    endOfFrame.Add(routine);
+                }
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine(e.GetType().Name + ": " + e.Message);
+            }
         }
 
         // An exception from a script is written to the console and the loop goes on.
@@ -75,6 +106,7 @@ namespace UnityEngine
         {
             time = 0;
             invokes.Clear();
+            endOfFrame.Clear();
             GameObject.live.Clear();
             Input.touches = new Touch[0];
             Input.heldKeys.Clear();

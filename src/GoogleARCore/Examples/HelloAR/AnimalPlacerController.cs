@@ -2,6 +2,7 @@
 
 namespace GoogleARCore.Examples.HelloAR
 {
+    using System.Collections;
     using System.Collections.Generic;
     using UnityEngine;
     using UnityEngine.SceneManagement;
@@ -41,6 +42,7 @@ namespace GoogleARCore.Examples.HelloAR
         public AudioSource audioSource; //to store the audio source that hold the reference of audio clip and play audio
 
         private bool deleteObject;  //to check weather object will delete or not
+        private Anchor anchor;      //the anchor the placed object stands on
         Animator animator;          //to store animator refrence to start stop animations
 
         public GameObject elephant;     //to store the elephant from the inspector
@@ -123,12 +125,18 @@ namespace GoogleARCore.Examples.HelloAR
                                     // It is only set once an elephant has been placed.
                                     animator = arObject.GetComponent<Animator>();   //get animator commponent so we can stop or start the animation throw UI
                                     break;
+                                default:    //no model has this name, so nothing is placed
+                                    return;
                             }
                             // Rotate the instantiated object by 180 degrees about the y axis.
                             arObject.transform.Rotate(0.0f, k_ModelRotation, 0.0f, Space.Self);
                             // Create an anchor to allow ARCore to track the hitpoint as understanding of
                             // the physical world evolves.
-                            var anchor = hit.Trackable.CreateAnchor(hit.Pose);
+                            if (anchor != null)     //the earlier model's anchor is no longer tracked
+                            {
+                                Destroy(anchor.gameObject);
+                            }
+                            anchor = hit.Trackable.CreateAnchor(hit.Pose);
 
                             // Make game object a child of the anchor.
                             arObject.transform.parent = anchor.transform;
@@ -252,8 +260,17 @@ namespace GoogleARCore.Examples.HelloAR
 
         public void SaveImage(string imageName)
         {
+            // The screen can only be read once the frame is drawn.
+            StartCoroutine(_SaveImageAtEndOfFrame(imageName));
+        }
+
+        private IEnumerator _SaveImageAtEndOfFrame(string imageName)
+        {
+            yield return new WaitForEndOfFrame();
             // Saves the current screen into the "KidsAR" album under the given file name.
-            NativeGallery.Permission permisson = NativeGallery.SaveImageToGallery(theTexture2D(), "KidsAR", imageName);
+            var texture = theTexture2D();
+            NativeGallery.Permission permisson = NativeGallery.SaveImageToGallery(texture, "KidsAR", imageName);
+            Destroy(texture);   //the image is saved, so the texture is freed
         }
 
         /// <summary>
@@ -400,15 +417,21 @@ namespace GoogleARCore.Examples.HelloAR
         public void StartAnimation()
         {
             // Rebind returns the model to its first frame so the animation plays again from the
-            // start.
-            animator.speed = 1;
-            animator.Rebind();
+            // start. With no model placed there is nothing to animate.
+            if (animator != null)
+            {
+                animator.speed = 1;
+                animator.Rebind();
+            }
         }
 
         public void StopAnimation()
         {
             // Runs the animation to its end almost at once and leaves it there.
-            animator.speed = 200;
+            if (animator != null)
+            {
+                animator.speed = 200;
+            }
         }
         #endregion
     }

@@ -2,6 +2,7 @@
 
 namespace GoogleARCore.Examples.HelloAR
 {
+    using System.Collections;
     using System.Collections.Generic;
     using UnityEngine;
     using UnityEngine.SceneManagement;
@@ -38,6 +39,7 @@ namespace GoogleARCore.Examples.HelloAR
         public AudioSource audioSource; //to store the audio source that hold the reference of audio clip and play audio
 
         private bool deleteObject;  //to check weather object will delete or not
+        private Anchor anchor;      //the anchor the placed object stands on
         Animator animator;      //to get animator reference to start stop animations
 
         //to store the all objects to instantiate
@@ -357,12 +359,18 @@ namespace GoogleARCore.Examples.HelloAR
                                         //instantiate the desired object
                                         arObject = Instantiate(Zucchini, hit.Pose.position, hit.Pose.rotation);
                                         break;
+                                    default:    //no fruit has this name, so nothing is placed
+                                        return;
                                 }
                                 // Rotate the instantiated object by 180 degrees about the y axis.
                                 arObject.transform.Rotate(0.0f, k_ModelRotation, 0.0f, Space.Self);
                                 // Create an anchor to allow ARCore to track the hitpoint as understanding of
                                 // the physical world evolves.
-                                var anchor = hit.Trackable.CreateAnchor(hit.Pose);
+                                if (anchor != null)     //the earlier fruit's anchor is no longer tracked
+                                {
+                                    Destroy(anchor.gameObject);
+                                }
+                                anchor = hit.Trackable.CreateAnchor(hit.Pose);
 
                                 // Make game object a child of the anchor.
                                 arObject.transform.parent = anchor.transform;
@@ -486,8 +494,17 @@ namespace GoogleARCore.Examples.HelloAR
 
         public void SaveImage(string imageName)
         {
+            // The screen can only be read once the frame is drawn.
+            StartCoroutine(_SaveImageAtEndOfFrame(imageName));
+        }
+
+        private IEnumerator _SaveImageAtEndOfFrame(string imageName)
+        {
+            yield return new WaitForEndOfFrame();
             // Saves a screenshot to the "KidsAR" gallery album using the given name.
-            NativeGallery.Permission permisson = NativeGallery.SaveImageToGallery(theTexture2D(), "KidsAR", imageName);
+            var texture = theTexture2D();
+            NativeGallery.Permission permisson = NativeGallery.SaveImageToGallery(texture, "KidsAR", imageName);
+            Destroy(texture);   //the image is saved, so the texture is freed
         }
 
         public void DisablePlane(string willDisable)
