@@ -74,10 +74,6 @@ namespace GoogleARCore.Examples.HelloAR
         private float rotationRate = 3.0f;   //till now we are not using this variable
 
         /// <summary>
-        /// This dictionary is declared but never filled or read.
-        /// </summary>
-        private static Dictionary<string, int> cs;
-        /// <summary>
         /// Must match a case label in Update exactly, including spaces and upper case, for example
         /// "DRAGON FRUIT" or "WATER MELON".
         /// </summary>
