@@ -6,23 +6,17 @@ using UnityEngine;
 
 public static class NativeGallery
 {
-    public enum Permission
-    {
-        Granted
-    }
-
     /// <summary>Where the albums are kept; a setting of this stand-in.</summary>
     public static string galleryFolder = Path.Combine(Directory.GetCurrentDirectory(), "Gallery");
 
     /// <summary>
     /// Writes the texture's pixels as raw RGB24 bytes to galleryFolder/album/filename.
     /// </summary>
-    public static Permission SaveImageToGallery(Texture2D image, string album, string filename)
+    public static void SaveImageToGallery(Texture2D image, string album, string filename)
     {
         var path = Path.Combine(galleryFolder, album, filename);
         Directory.CreateDirectory(Path.GetDirectoryName(path));
         File.WriteAllBytes(path, image.GetRawTextureData());
         Console.WriteLine("Saved image: " + path);
-        return Permission.Granted;
     }
 }

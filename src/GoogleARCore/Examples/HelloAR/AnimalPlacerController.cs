@@ -269,7 +269,7 @@ namespace GoogleARCore.Examples.HelloAR
             yield return new WaitForEndOfFrame();
             // Saves the current screen into the "KidsAR" album under the given file name.
             var texture = theTexture2D();
-            NativeGallery.Permission permisson = NativeGallery.SaveImageToGallery(texture, "KidsAR", imageName);
+            NativeGallery.SaveImageToGallery(texture, "KidsAR", imageName);
             Destroy(texture);   //the image is saved, so the texture is freed
         }
 

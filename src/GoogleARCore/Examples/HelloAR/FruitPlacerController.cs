@@ -499,7 +499,7 @@ namespace GoogleARCore.Examples.HelloAR
             yield return new WaitForEndOfFrame();
             // Saves a screenshot to the "KidsAR" gallery album using the given name.
             var texture = theTexture2D();
-            NativeGallery.Permission permisson = NativeGallery.SaveImageToGallery(texture, "KidsAR", imageName);
+            NativeGallery.SaveImageToGallery(texture, "KidsAR", imageName);
             Destroy(texture);   //the image is saved, so the texture is freed
         }
 
